@@ -1,15 +1,23 @@
+using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // Through Arena.Build() and Engine.Step(), as the start joins the scripts. One class: the
 // stand-in's scene is static, so the tests do not run in parallel.
 public class GameTests
 {
-    private static void Run(int frames)
+    // Runs the frames, or stops at the first after which until() holds.
+    private static void Run(int frames, Func<bool> until = null)
     {
         for (int frame = 0; frame < frames; frame++)
         {
             Engine.Step();
+            if (until?.Invoke() == true)
+            {
+                return;
+            }
         }
     }
 
@@ -33,5 +41,47 @@ public class GameTests
         Engine.Press("s");
         Run(60);
         Assert.InRange(Radius(player, "Hive 2"), 26.89f, 27f);
+    }
+
+    [Fact]
+    public void ShootKeyTurnsFiringTowardTheCentreOnAndOffAndBulletsExpire()
+    {
+        Arena.Build();
+        Engine.Press("e");
+        Run(34);
+        BulletInfo[] bullets = Object.FindObjectsOfType<BulletInfo>();
+        Assert.Equal(3, bullets.Length);
+        Assert.All(bullets, bullet => Assert.Equal(new Vector3(-28, 0, 0), bullet.GetComponent<Rigidbody>().velocity));
+        Engine.Press("e");
+        Run(60);
+        Assert.Equal(3, Object.FindObjectsOfType<BulletInfo>().Length);
+        Run(50);
+        Assert.Empty(Object.FindObjectsOfType<BulletInfo>());
+    }
+
+    [Fact]
+    public void BulletsWearDownBarrierPortionsUnlessImmuneAndTheShieldFallsWithTheLast()
+    {
+        Arena.Build();
+        Transform shield = GameObject.Find("Hive 2").transform.Cast<Transform>().First();
+        BarrierInfo inner = shield.Cast<Transform>().First().GetComponent<BarrierInfo>();
+        BarrierInfo outer = shield.Cast<Transform>().Last().GetComponent<BarrierInfo>();
+        Engine.Press("e");
+        Run(100, () => outer.GetCurrentHealth() < 20);
+        Assert.Equal(10, outer.GetCurrentHealth());
+        outer.repairAndActivateImmunity(0.3f);
+        Run(11);
+        Assert.Equal(20, outer.GetCurrentHealth());
+        Run(11);
+        Assert.Equal(10, outer.GetCurrentHealth());
+        Run(11);
+        Assert.False(outer.gameObject.activeSelf);
+        Assert.True(shield.gameObject.activeSelf);
+        Run(20, () => inner.GetCurrentHealth() < 20);
+        Assert.Equal(10, inner.GetCurrentHealth());
+        Assert.Equal(10, shield.GetComponent<ShieldInfo>().GetHealth());
+        Run(11);
+        Assert.False(inner.gameObject.activeSelf);
+        Assert.False(shield.gameObject.activeSelf);
     }
 }

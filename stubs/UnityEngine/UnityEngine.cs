@@ -1,7 +1,7 @@
 // A plain stand-in for the Unity engine, the host that loads the scene and calls the scripts.
 // It is not Unity: it holds only the members that the scripts and the example call, and
-// Engine.Step() runs one frame (Awake, FixedUpdate, Update, then due Destroys).
-// No renderer, no sound device, no 2D physics.
+// Engine.Step() runs one frame (Awake, FixedUpdate, the physics step, Update, then due
+// Destroys). No renderer, no sound device, no 2D physics.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -241,12 +241,14 @@ namespace UnityEngine
     {
         internal static List<GameObject> scene = new List<GameObject>();
         internal static float time;
+        private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         // An empty scene, no key held.
         public static void Reset()
         {
             scene.Clear();
             time = 0;
+            touching.Clear();
             Press();
         }
 
@@ -269,6 +271,7 @@ namespace UnityEngine
         {
             Live<Component>().ForEach(Awake);
             Call("FixedUpdate");
+            Physics();
             Call("Update");
             time += Time.deltaTime;
             scene.RemoveAll(g => g.dies <= time);
@@ -297,6 +300,56 @@ namespace UnityEngine
                 }
             }
         }
+
+        // Bodies move by their velocity; colliders are boxes of localScale around their position.
+        // Two that begin to overlap, one at least with a body, get OnTriggerEnter if either is a
+        // trigger, else OnCollisionEnter, and a body stops at a collider that has none.
+        private static void Physics()
+        {
+            foreach (Rigidbody body in Live<Rigidbody>())
+            {
+                body.transform.position += body.velocity * Time.deltaTime;
+            }
+            List<(Collider, Rigidbody)> boxes = Live<Collider>().Select(c => (c, c.GetComponent<Rigidbody>())).ToList();
+            HashSet<(Collider, Collider)> overlapping = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < boxes.Count; i++)
+            {
+                for (int j = i + 1; j < boxes.Count; j++)
+                {
+                    (Collider a, Rigidbody bodyA) = boxes[i];
+                    (Collider b, Rigidbody bodyB) = boxes[j];
+                    if ((bodyA || bodyB) && Overlap(a.transform, b.transform) && overlapping.Add((a, b)) && !touching.Contains((a, b)))
+                    {
+                        if (a.isTrigger || b.isTrigger)
+                        {
+                            SendAll(a, "OnTriggerEnter", b);
+                            SendAll(b, "OnTriggerEnter", a);
+                            continue;
+                        }
+                        if (!bodyB)
+                        {
+                            bodyA.velocity = new Vector3();
+                        }
+                        if (!bodyA)
+                        {
+                            bodyB.velocity = new Vector3();
+                        }
+                        SendAll(a, "OnCollisionEnter", new Collision { collider = b });
+                        SendAll(b, "OnCollisionEnter", new Collision { collider = a });
+                    }
+                }
+            }
+            touching = overlapping;
+        }
+
+        private static bool Overlap(Transform a, Transform b)
+        {
+            Vector3 distance = a.position - b.position, reach = (a.localScale + b.localScale) * 0.5f;
+            return Math.Abs(distance.x) < reach.x && Math.Abs(distance.y) < reach.y && Math.Abs(distance.z) < reach.z;
+        }
+
+        private static void SendAll(Collider to, string message, object arg) =>
+            to.gameObject.components.ForEach(component => Send(component, message, arg));
 
         private static void Send(Component component, string message, params object[] args) =>
             component.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, args);
