@@ -84,4 +84,22 @@ public class GameTests
         Assert.False(inner.gameObject.activeSelf);
         Assert.False(shield.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void HiveHitLowersHealthAndBarAndStopsItsAttackBees()
+    {
+        Arena.Build();
+        HiveInfo hive = GameObject.Find("Hive 2").GetComponent<HiveInfo>();
+        GameObject player = GameObject.Find("Player1");
+        Func<int> bees = () => Object.FindObjectsOfType<AttackBee>().Count(bee => bee.target == player);
+        Engine.Press("e");
+        Run(10);
+        Assert.Equal(10, bees());
+        Run(200, () => hive.GetHealthPercent() < 1);
+        Assert.Equal(0.9, hive.GetHealthPercent(), 3);
+        Assert.Equal(1.9, GameObject.Find("Hive Health 2").transform.localScale.x, 3);
+        int spawned = bees();
+        Run(5);
+        Assert.Equal(spawned, bees());
+    }
 }

@@ -13,6 +13,7 @@ public class HiveInfo : MonoBehaviour
 
     void Awake()
     {
+        currentHealth = MaxHealth;
         if(name.Equals("Hive 1"))
         {
             owner = GameObject.Find("Player1").name;
