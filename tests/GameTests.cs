@@ -21,6 +21,15 @@ public class GameTests
         }
     }
 
+    // Hives that spawn no attack bees (the rule never holds with 1), for tests of the players' bees.
+    private static void QuietHives()
+    {
+        foreach (HiveInfo hive in Object.FindObjectsOfType<HiveInfo>())
+        {
+            hive.maxNumAttackBees = 1;
+        }
+    }
+
     private static float Radius(GameObject player, string hive) =>
         (player.transform.position - GameObject.Find(hive).transform.position).magnitude;
 
@@ -101,5 +110,25 @@ public class GameTests
         int spawned = bees();
         Run(5);
         Assert.Equal(spawned, bees());
+    }
+
+    [Fact]
+    public void AttackBeeFliesToTheOtherPlayerAndStrikesAndStunsIt()
+    {
+        Arena.Build();
+        QuietHives();
+        Run(1);
+        PlayerMovement player1 = GameObject.Find("Player1").GetComponent<PlayerMovement>();
+        PlayerMovement player2 = GameObject.Find("Player2").GetComponent<PlayerMovement>();
+        Engine.Press("q");
+        Run(700, () => player2.health < 100);
+        Assert.Equal(90, player2.health);
+        Assert.Equal(100, player1.health);
+        Vector3 struck = player2.transform.position;
+        Engine.Press("j");
+        Run(120);
+        Assert.Equal(struck, player2.transform.position);
+        Run(10);
+        Assert.NotEqual(struck, player2.transform.position);
     }
 }

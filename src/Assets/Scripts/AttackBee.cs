@@ -23,6 +23,7 @@ public class AttackBee : MonoBehaviour
 
         Vector3 moveDir = Vector3.Cross(vectorToTarget, transform.right);
 
+        transform.right = -vectorToTarget;
         rb.velocity = transform.right * speed;
     }
 
@@ -40,7 +41,7 @@ public class AttackBee : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         print("Collide:" + other.tag);
-        if (other.tag == "Player")
+        if (other.gameObject.Equals(target))
         {
             Destroy(gameObject, 0.02f);
             other.GetComponent<PlayerMovement>().health -= damage;
