@@ -131,4 +131,26 @@ public class GameTests
         Run(10);
         Assert.NotEqual(struck, player2.transform.position);
     }
+
+    [Fact]
+    public void RepairBeeStandsTheWeakestShieldsPortionsAgainImmune()
+    {
+        Arena.Build();
+        QuietHives();
+        Run(1);
+        Transform shield = GameObject.Find("Hive 1").transform.Cast<Transform>().First();
+        BarrierInfo[] portions = shield.Cast<Transform>().Select(portion => portion.GetComponent<BarrierInfo>()).ToArray();
+        Engine.Press("o");
+        Run(22);
+        Engine.Press("o");
+        Run(100, () => !portions[1].gameObject.activeSelf);
+        Engine.Press("r");
+        Run(1000, () => portions[1].gameObject.activeSelf);
+        Assert.All(portions, portion => Assert.True(portion.GetCurrentHealth() == 20 && portion.getImmuneStatus()));
+        Engine.Press("o");
+        Run(70);
+        Assert.Equal(20, portions[1].GetCurrentHealth());
+        Run(200);
+        Assert.True(portions[1].GetCurrentHealth() < 20);
+    }
 }

@@ -21,6 +21,7 @@ public class RepairBee : MonoBehaviour
 
         Vector3 moveDir = Vector3.Cross(vectorToTarget, transform.right);
 
+        transform.right = -vectorToTarget;
         rb.velocity = transform.right * speed;
     }
 
@@ -40,7 +41,10 @@ public class RepairBee : MonoBehaviour
         if (other.gameObject.Equals(target))
         {
             Destroy(gameObject, 0.02f);
-            other.GetComponent<BarrierInfo>().repairAndActivateImmunity(barrierImmuneTime);
+            foreach (Transform portion in other.transform)
+            {
+                portion.GetComponent<BarrierInfo>().repairAndActivateImmunity(barrierImmuneTime);
+            }
         }
     }
 
