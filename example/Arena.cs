@@ -79,6 +79,8 @@ public static class Arena
         player.AddComponent<AudioSource>();
         PlayerMovement movement = player.AddComponent<PlayerMovement>();
         movement.centerOfOrbit = GameObject.Find(hive);
+        // On its orbit before the first frame, so that a bee launched then leaves from it.
+        player.transform.position = movement.centerOfOrbit.transform.position + new Vector3(28, 0, 0);
         movement.counterClockwise = keys[0];
         movement.clockwise = keys[1];
         movement.closer = keys[2];
