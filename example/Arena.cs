@@ -36,7 +36,8 @@ public static class Arena
         return bee;
     }
 
-    // A hive with four shields, east, north, west and south, each of two barrier portions.
+    // A hive with four shields, east, north, west and south, each of two barrier portions, 4 and
+    // 5 from the hive inside their shield at 4.5.
     private static void Hive(string name, float x)
     {
         GameObject hive = new GameObject(name);
@@ -55,7 +56,7 @@ public static class Arena
             shield.AddComponent<BoxCollider>().isTrigger = true;
             for (int distance = 4; distance <= 5; distance++)
             {
-                GameObject portion = Part("Barrier Portion", shield.transform, normal * distance, across + along * (2 * distance + 1));
+                GameObject portion = Part("Barrier Portion", shield.transform, normal * (distance - 4.5f), across + along * (2 * distance + 1));
                 portion.AddComponent<BarrierInfo>().maxHealth = 20;
                 portion.AddComponent<BoxCollider>();
                 portion.AddComponent<AudioSource>();

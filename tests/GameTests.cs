@@ -75,6 +75,7 @@ public class GameTests
         Transform shield = GameObject.Find("Hive 2").transform.Cast<Transform>().First();
         BarrierInfo inner = shield.Cast<Transform>().First().GetComponent<BarrierInfo>();
         BarrierInfo outer = shield.Cast<Transform>().Last().GetComponent<BarrierInfo>();
+        Assert.Equal(new Vector3(35, 0, 0), outer.transform.position);
         Engine.Press("e");
         Run(100, () => outer.GetCurrentHealth() < 20);
         Assert.Equal(10, outer.GetCurrentHealth());
@@ -92,6 +93,15 @@ public class GameTests
         Run(11);
         Assert.False(inner.gameObject.activeSelf);
         Assert.False(shield.gameObject.activeSelf);
+        // Below a tenth of its health, the shield falls with what stands under it.
+        Arena.Build();
+        shield = GameObject.Find("Hive 2").transform.Cast<Transform>().First();
+        inner = shield.Cast<Transform>().First().GetComponent<BarrierInfo>();
+        inner.maxHealth = 1;
+        Engine.Press("e");
+        Run(100, () => !shield.gameObject.activeSelf);
+        Assert.False(inner.gameObject.activeSelf);
+        Assert.Equal(1, inner.GetCurrentHealth());
     }
 
     [Fact]
@@ -103,7 +113,7 @@ public class GameTests
         Func<int> bees = () => Object.FindObjectsOfType<AttackBee>().Count(bee => bee.target == player);
         Engine.Press("e");
         Run(10);
-        Assert.Equal(10, bees());
+        Assert.Equal(2, bees());
         Run(200, () => hive.GetHealthPercent() < 1);
         Assert.Equal(0.9, hive.GetHealthPercent(), 3);
         Assert.Equal(1.9, GameObject.Find("Hive Health 2").transform.localScale.x, 3);
@@ -130,6 +140,12 @@ public class GameTests
         Assert.Equal(struck, player2.transform.position);
         Run(10);
         Assert.NotEqual(struck, player2.transform.position);
+        for (int press = 0; press < 3; press++)
+        {
+            Engine.Press("q");
+            Run(1);
+        }
+        Assert.Equal(2, Object.FindObjectsOfType<AttackBee>().Length);
     }
 
     [Fact]

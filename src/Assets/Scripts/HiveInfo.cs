@@ -5,6 +5,7 @@ public class HiveInfo : MonoBehaviour
 
     public float MaxHealth;
     public int maxNumAttackBees;
+    private int numAttackBees;
     private GameObject attackBeePrefab;
 
     private GameObject UIHealthAttachment;
@@ -30,7 +31,7 @@ public class HiveInfo : MonoBehaviour
 
     void FixedUpdate()
     {
-        if(MaxHealth / currentHealth % maxNumAttackBees == 1)
+        if(MaxHealth / currentHealth % maxNumAttackBees == 1 && numAttackBees < maxNumAttackBees)
         {
             SpawnAttackBee();
         }
@@ -40,6 +41,7 @@ public class HiveInfo : MonoBehaviour
     {
         GameObject tempAttackBee = Instantiate(attackBeePrefab, transform.position, transform.rotation);
         tempAttackBee.GetComponent<AttackBee>().setOwnerAndTarget(owner);
+        numAttackBees++;
     }
 
     private void OnCollisionEnter2D(Collision2D collision)

@@ -31,6 +31,7 @@ public class PlayerMovement : MonoBehaviour
     private float shootCooldown = 0.2f;
     private float shootCooldownTimer;
     private bool shooting = false;
+    private bool shootPressed = false;
 
     public string attackBeeControl;
     public string repairBeeControl;
@@ -64,14 +65,19 @@ public class PlayerMovement : MonoBehaviour
           Radius += .1f;
         }
 
-        if (Input.GetKeyDown(attackBeeControl))
+        if (Input.GetKeyDown(shoot.ToLower()))
+        {
+            shootPressed = true;
+        }
+
+        if (Input.GetKeyDown(attackBeeControl) && honeyPowerUpCount > 0)
         {
             honeyPowerUpCount--;
             GameObject tempAttackBee = Instantiate(attackBeePrefab, transform.position, transform.rotation);
             tempAttackBee.GetComponent<AttackBee>().setOwnerAndTarget(gameObject.name);
         }
 
-        if (Input.GetKeyDown(repairBeeControl))
+        if (Input.GetKeyDown(repairBeeControl) && honeyPowerUpCount > 0)
         {
             honeyPowerUpCount--;
             GameObject tempRepairBee = Instantiate(repairBeePrefab, transform.position, transform.rotation);
@@ -98,14 +104,15 @@ public class PlayerMovement : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (Input.GetKeyDown(shoot.ToLower()) && !shooting)
+        if (shootPressed && !shooting)
         {
             shooting = true;      
         }
-        else if(Input.GetKeyDown(shoot.ToLower()) && shooting)
+        else if(shootPressed && shooting)
         {
             shooting = false;
         }
+        shootPressed = false;
         if (shooting)
         {
             handleShoot();

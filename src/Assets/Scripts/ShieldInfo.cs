@@ -6,6 +6,7 @@ public class ShieldInfo : MonoBehaviour
 {
     private List<GameObject> Children = new List<GameObject>();
     private float health;
+    private float maxHealth;
 
     void Awake()
     {
@@ -16,7 +17,7 @@ public class ShieldInfo : MonoBehaviour
     private void Update()
     {
         UpdateHealth();
-        if(health <= health * .10f)
+        if(health < maxHealth * .10f)
         {
             foreach(GameObject child in Children)
             {
@@ -44,6 +45,10 @@ public class ShieldInfo : MonoBehaviour
             }
         }
         health = healthSum;
+        if (health > maxHealth)
+        {
+            maxHealth = health;
+        }
     }
 
     public float GetHealth()
