@@ -21,8 +21,6 @@ public class AttackBee : MonoBehaviour
         Vector3 vectorToTarget = transform.position - target.transform.position;
         vectorToTarget.Normalize();
 
-        Vector3 moveDir = Vector3.Cross(vectorToTarget, transform.right);
-
         transform.right = -vectorToTarget;
         rb.velocity = transform.right * speed;
     }
